@@ -56,7 +56,7 @@ namespace Clock
             // An empty value means no skin has been saved yet, so the default folder is used.
             if (SelectedSkin == String.Empty)
                 SelectedSkin = "White";
-            String filename = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\ClockSkin\\" + SelectedSkin + "\\numbers.png";
+            String filename = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.ExecutablePath), "ClockSkin", SelectedSkin, "numbers.png");
             if (File.Exists(filename))
             {
                 // If the bitmap cannot be read, the exception is swallowed and skin and numberSize
@@ -168,10 +168,9 @@ namespace Clock
         protected override void OnMouseEnter(EventArgs e)
         {
             base.OnMouseEnter(e);
-            // This redraw runs while isTime is still true, so it repaints the time; the date first
-            // appears on the next tick, up to a second later.
-            this.clockTimer_Tick(null, new EventArgs());
+            // isTime is cleared first, so this redraw shows the date at once.
             this.isTime = false;
+            this.clockTimer_Tick(null, new EventArgs());
         }
 
         protected override void OnMouseLeave(EventArgs e)

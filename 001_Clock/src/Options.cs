@@ -15,7 +15,7 @@ namespace Clock
         {
             InitializeComponent();
             // Read all subdirectories in the target directory.
-            string target_path = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\ClockSkin\";
+            string target_path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.ExecutablePath), "ClockSkin");
             DirectoryInfo target_dir = new DirectoryInfo(target_path);
             if (target_dir.Exists)
             {
