@@ -105,6 +105,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ASavedSkinWithoutItsStripDrawsNothing()
+        {
+            File.Delete(Path.Combine(skinDir, "numbers.png"));
+            using (HoveredClock form = new HoveredClock())
+            {
+                start(form, settings);
+                form.enter();
+            }
+        }
+
+        [Fact]
         public void OptionsListSkinsAndSaveOnlyASelectedOne()
         {
             Clock.Options options = new Clock.Options();

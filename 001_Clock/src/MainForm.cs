@@ -86,6 +86,9 @@ namespace Clock
         /// </summary>
         void clockTimer_Tick(object sender, EventArgs e)
         {
+            // With no skin loaded (image missing or unreadable) there is nothing to draw.
+            if (this.skin == null)
+                return;
             Graphics g = Graphics.FromImage(back);
             // Clearing to transparent keeps the previous frame's digits from showing through.
             g.Clear(Color.Transparent);
@@ -157,6 +160,7 @@ namespace Clock
                 index++;
                 g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
             }
+            g.Dispose();
             base.SetBitmap(this.back);
         }
 
