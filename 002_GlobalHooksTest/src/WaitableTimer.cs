@@ -51,6 +51,7 @@ namespace GlobalHooksTest
         public bool Enabled
         {
             get { return enabled; }
+            [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 if (enabled != value)
@@ -69,14 +70,16 @@ namespace GlobalHooksTest
                             hTimer = WindowsHelper.WindowsAPI.CreateWaitableTimer(IntPtr.Zero, true, timerName);
 
                             // Retrieve the error code that occurred when the timer was created
-                            int error = 0;
-                            // Names get suffix 1, 2, … only while creation fails with
-                            // ERROR_ALREADY_EXISTS. Any other error ends the loop with that code.
-                            while (hTimer == IntPtr.Zero && (error = Marshal.GetLastWin32Error()) == WindowsHelper.WindowsAPI.ERROR_ALREADY_EXISTS)
+                            int error = Marshal.GetLastWin32Error();
+                            // A name already in use opens that timer and sets ERROR_ALREADY_EXISTS, so
+                            // its handle is closed and the suffixes 1, 2, … are tried in turn.
+                            while (hTimer != IntPtr.Zero && error == WindowsHelper.WindowsAPI.ERROR_ALREADY_EXISTS)
                             {
+                                WindowsHelper.WindowsAPI.CloseHandle(hTimer);
                                 i++;
                                 timerName = GetType().Name + i.ToString();
                                 hTimer = WindowsHelper.WindowsAPI.CreateWaitableTimer(IntPtr.Zero, true, timerName);
+                                error = Marshal.GetLastWin32Error();
                             }
 
                             // For any other error: Throw the exception and leave the timer closed
@@ -118,16 +121,28 @@ namespace GlobalHooksTest
 
             // A period of 0 makes this a one-shot timer; repeating comes from TimerTrigger
             // re-enabling. The last argument lets the signal wake the computer from suspend.
-            if (!WindowsHelper.WindowsAPI.SetWaitableTimer(timer.hTimer, ref dueTime, 0, proc, IntPtr.Zero, timer.ResumeSuspended))
+            IntPtr handle = timer.hTimer;
+            if (!WindowsHelper.WindowsAPI.SetWaitableTimer(handle, ref dueTime, 0, proc, IntPtr.Zero, timer.ResumeSuspended))
             {
+                // The timer was not set (Stop or Dispose closed the handle), so no call will come.
+                return;
             }
 
-            // Stay in an alertable thread state so that the APC proc gets called
-            uint retval = WindowsHelper.WindowsAPI.SleepEx(WindowsHelper.WindowsAPI.INFINITE, true);
+            // Stay in an alertable thread state so that the APC proc gets called. The sleep wakes
+            // each second and ends once Stop or Dispose has closed this timer's handle.
+            while (WindowsHelper.WindowsAPI.SleepEx(1000, true) == 0 && timer.hTimer == handle)
+            {
+            }
+            // proc must outlive the wait, or the collector may free it before the timer calls it.
+            GC.KeepAlive(proc);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void TimerTrigger(IntPtr lpArgToCompletionRoutine, uint dwTimerLowValue, uint dwTimerHighValue)
         {
+            // A Stop that came first leaves the timer stopped.
+            if (!enabled)
+                return;
             // We are no longer enabled
             enabled = false;
 
