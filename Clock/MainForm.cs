@@ -95,7 +95,7 @@ namespace Clock
 
             DateTime now = DateTime.Now;
             int curNum;
-            int itopos = 0;
+            int iXpos = 0;
             // Cells sit 7 pixels below the top of the 40-pixel canvas.
             int iYpos = 7;
             int index = 0;
@@ -107,58 +107,58 @@ namespace Clock
                 // Each slot advances by the digit width plus a 2-pixel gap, and the source
                 // rectangle picks cell curNum from the strip. With 20-pixel cells, digit 7 in the
                 // fourth slot copies from x 140 to x 66.
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Hour % 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 // Cell 10 of the strip is the time separator.
                 curNum = 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Minute / 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Minute % 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Second / 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Second % 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
             }
             else
             {
                 // Only the last two digits of the year are shown, so 2024 becomes 2 and 4.
                 curNum = (now.Year % 100) / 10;
                 index = 0;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Year % 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 // Cell 11 of the strip is the date separator.
                 curNum = 11;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Month / 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Month % 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = 11;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Day / 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
                 curNum = now.Day % 10;
                 index++;
-                g.DrawImage(this.skin, new Rectangle(itopos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
+                g.DrawImage(this.skin, new Rectangle(iXpos + index * (numberSize.Width + 2), iYpos, numberSize.Width, numberSize.Height), new Rectangle(curNum * numberSize.Width, 0, numberSize.Width, numberSize.Height), GraphicsUnit.Pixel);
             }
             g.Dispose();
             base.SetBitmap(this.back);
